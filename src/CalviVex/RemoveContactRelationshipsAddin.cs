@@ -7,7 +7,7 @@ namespace CalviVex
   /// Add-in entry point that routes menu commands to the configured menu links; every other hook is
   /// a no-op that allows the operation.
   /// </summary>
-  public class RemoveContactRelationshipsAddin : HP.HPTRIM.SDK.ITrimAddIn
+  public class RemoveContactRelationshipsAddin : ITrimAddIn
   {
     RemoveContactRelationshipsConfig Config;
 
@@ -27,7 +27,7 @@ namespace CalviVex
     /// Every link whose MenuID matches runs, so duplicate IDs in MenuLinks would execute the
     /// removal more than once.
     /// </summary>
-    public override void ExecuteLink(int cmdId, HP.HPTRIM.SDK.TrimMainObject forObject, ref bool itemWasChanged)
+    public override void ExecuteLink(int cmdId, TrimMainObject forObject, ref bool itemWasChanged)
     {
       foreach (RemoveContactRelationshipsMenuLink link in Config.MenuLinks)
       {
