@@ -69,7 +69,7 @@ namespace RemoveLocationFromRecordContacts
           }
         }
         else
-          MessageBox.Show(String.Format("No records contact relationships exist for this location!"), "Removal Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+          MessageBox.Show("No records contact relationships exist for this location!", "Removal Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
 
     }
